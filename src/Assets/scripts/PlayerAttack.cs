@@ -1,0 +1,66 @@
+using UnityEngine;
+
+public class PlayerAttack : MonoBehaviour
+{
+    public float timeBtwAttack;
+    public float startTimeBtwAttack;
+    public float comboContTime;
+    public float startComboContTime;
+    public int combo;
+    public Transform attackPos;         //перс атакует\выбор,куда атаковать
+	public LayerMask enemy;
+	public float attackRange;           //расстояние(где перс),куда атаковать
+	public float damage;
+    public Animator anim;               //аниматор
+
+    void Update()
+    {
+        if (timeBtwAttack <= 0)
+        {
+            if (Input.GetMouseButtonDown(0) || Input.GetKeyDown(KeyCode.Q))     //атака мышкой 
+            {
+                if(comboContTime <= 0 || combo > 1)
+                {
+                    combo = 0;
+                }
+                else
+                {
+                    combo ++;
+					
+				}
+                comboContTime = startComboContTime;
+                anim.SetInteger("combo", combo + 1);
+                anim.SetTrigger("AtackUUU");
+
+                Attack();
+                
+                
+            }
+            if(comboContTime >= 0)
+            {
+                comboContTime -= Time.deltaTime;
+            }
+
+        }
+        else
+        {
+            timeBtwAttack -= Time.deltaTime;
+        }
+    }
+    private void OnDrawGizmosSelected()             //для визуализации атаки в unity(увидим какая дистанция)
+	{
+        Gizmos.color = Color.yellow;
+        Gizmos.DrawWireSphere(attackPos.position, attackRange);
+	}
+	private void Attack()
+    {
+        Collider2D[] enemy = Physics2D.OverlapCircleAll(attackPos.position, attackRange, this.enemy);
+        foreach(Collider2D enemyGameobject in enemy)
+        {      //масив из колайдеров     забираем компонент healt 
+            enemyGameobject.GetComponent<EnemyHealth>().TakeDamage(damage);    //наноситим урон объекту,который получил компонент
+        }
+        timeBtwAttack = startTimeBtwAttack;
+    }
+
+
+}
