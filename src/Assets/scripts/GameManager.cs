@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-public class GameMenager : MonoBehaviour
+public class GameManager : MonoBehaviour
 {
     [SerializeField] private GameObject EscScreenPic;
     void Update()
