@@ -88,7 +88,7 @@ public static class Program
         Console.WriteLine($"frame {Engine.frame} scene {SceneManager.GetActiveScene().buildIndex} screen {r.width}x{r.height} full screen {Screen.fullScreen} quality {QualitySettings.GetQualityLevel()}");
         foreach (var o in Engine.Objects)
         {
-            var line = $"  {o.name} {(o.activeInHierarchy ? "shown" : "hidden")} at {(Vector2)o.transform.position}{(o.transform.localScale.x < 0 ? " facing left" : "")}";
+            var line = $"  {o.name} {(o.activeInHierarchy ? "shown" : "hidden")} at {(Vector2)o.transform.position}{(o.transform.localScale.x < 0 ? " flipped" : "")}";
             foreach (var c in o.GetComponents<Component>())
             {
                 line += c switch
@@ -124,12 +124,12 @@ public static class Program
     static void Level()
     {
         Box("Ground", 5, -1, 30, 2, "Ground", GroundLayer);
-        Box("Ground", 28, -1, 8, 2, "Ground", GroundLayer);
+        Box("Ground", 27, -1, 10, 2, "Ground", GroundLayer);
         Box("Wall", -11, 4, 2, 10, "Wall", WallLayer);
         var platform = Box("OneWayPlatform", -5, 1.75f, 0, 0, "OneWayPlatform", GroundLayer);
         platform.AddComponent<CompositeCollider2D>().size = new Vector2(3, 0.5f);
-        Box("DeathFloor", 22, -6, 6, 1, "DeathFloor", 0);
-        Box("SceneChanger", 30, 1, 1, 2, "SceneChanger", 0);
+        Box("DeathFloor", 21, -6, 4, 1, "DeathFloor", 0);
+        Box("SceneChanger", 28, 1, 1, 2, "SceneChanger", 0);
         Add<CameraMovement>(Box("Camera", 0, 1, 0, 0, "MainCamera", 0));
 
         var player = Box("Player", 0, 0.5f, 0.8f, 1, "Player", PlayerLayer);
@@ -144,7 +144,7 @@ public static class Program
             "playerLayer", Mask(PlayerLayer), "radius", 2f, "Speed", 6f, "JumpForce", 12f, "jumpMultipier", 1f, "fallMultiplier", 1f, "dashPower", 20f,
             "staminaCost", 40f, "doubleJumpForce", 10f);
         Add<PlayerAttack>(player, "startTimeBtwAttack", 0.2f, "startComboContTime", 0.5f, "attackPos", attackPos.transform, "enemy", Mask(EnemyLayer),
-            "attackRange", 0.5f, "damage", 10f, "anim", anim);
+            "attackRange", 0.8f, "damage", 10f, "anim", anim);
         Add<OneWayPlatform>(player);
         Add<PlayerEventSys>(player);
 

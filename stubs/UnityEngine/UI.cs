@@ -4,9 +4,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine.UI
 {
+    // A bar's fill runs from 0 to 1.
     public class Image : Component
     {
-        public float fillAmount = 1;
+        float fill = 1;
+        public float fillAmount { get => fill; set => fill = Mathf.Clamp(value, 0, 1); }
     }
 
     // Setting value calls onValueChanged, as a choice in the list does.
