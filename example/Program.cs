@@ -124,7 +124,7 @@ public static class Program
     static void Level()
     {
         Box("Ground", 5, -1, 30, 2, "Ground", GroundLayer);
-        Box("Ground", 27, -1, 10, 2, "Ground", GroundLayer);
+        Box("Ground", 26.5f, -1, 10, 2, "Ground", GroundLayer);
         Box("Wall", -11, 4, 2, 10, "Wall", WallLayer);
         var platform = Box("OneWayPlatform", -5, 1.75f, 0, 0, "OneWayPlatform", GroundLayer);
         platform.AddComponent<CompositeCollider2D>().size = new Vector2(3, 0.5f);

@@ -103,12 +103,10 @@ namespace UnityEngine
     {
         internal static HashSet<KeyCode> held = new HashSet<KeyCode>(), before = new HashSet<KeyCode>();
 
+        public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => held.Contains(key) && !before.Contains(key);
         public static bool GetKeyUp(KeyCode key) => !held.Contains(key) && before.Contains(key);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-        public static float GetAxisRaw(string axisName) => (held.Contains(KeyCode.D) ? 1 : 0) - (held.Contains(KeyCode.A) ? 1 : 0);
-        public static bool GetButtonDown(string buttonName) => GetKeyDown(KeyCode.Space);
-        public static bool GetButtonUp(string buttonName) => GetKeyUp(KeyCode.Space);
     }
 
     public static class Application

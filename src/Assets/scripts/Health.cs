@@ -34,7 +34,7 @@ public class Health : MonoBehaviour
     {
         if(healPoints > 0)
         {
-            if(Input.GetKeyUp(KeyCode.E))
+            if(Input.GetKeyUp(SettingsMenu.Key("Heal", KeyCode.E)))
             {
                 healPoints -= 1;
                 Healing(getHeal);

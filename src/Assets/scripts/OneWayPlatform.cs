@@ -13,7 +13,7 @@ public class OneWayPlatform : MonoBehaviour
 
     void Update()
     {
-        if(Input.GetKeyDown(KeyCode.S) || Input.GetKeyDown(KeyCode.DownArrow))
+        if(Input.GetKeyDown(SettingsMenu.Key("Down", KeyCode.S)) || Input.GetKeyDown(KeyCode.DownArrow))
         {
             if(currentPlatform != null)
             {

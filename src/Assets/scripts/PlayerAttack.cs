@@ -17,7 +17,7 @@ public class PlayerAttack : MonoBehaviour
     {
         if (timeBtwAttack <= 0)
         {
-            if (Input.GetMouseButtonDown(0) || Input.GetKeyDown(KeyCode.Q))     //атака мышкой 
+            if (Input.GetMouseButtonDown(0) || Input.GetKeyDown(SettingsMenu.Key("Attack", KeyCode.Q)))     //атака мышкой 
             {
                 if(comboContTime <= 0 || combo > 1)
                 {

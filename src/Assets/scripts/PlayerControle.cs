@@ -81,7 +81,7 @@ public class PlayerControle : MonoBehaviour
     }
     public void Update()
     {
-        move = Input.GetAxisRaw("Horizontal");      //видит горизантальное направление по клавише (влево вправо)
+        move = (Input.GetKey(SettingsMenu.Key("D", KeyCode.D)) ? 1f : 0f) - (Input.GetKey(SettingsMenu.Key("A", KeyCode.A)) ? 1f : 0f);      //видит горизантальное направление по клавише (влево вправо)
 
         if (isDashing)
         {
@@ -105,7 +105,7 @@ public class PlayerControle : MonoBehaviour
 
 
         #region JumpInput
-        if (Input.GetKeyDown(KeyCode.LeftShift) && canDash)
+        if (Input.GetKeyDown(SettingsMenu.Key("Desh", KeyCode.LeftShift)) && canDash)
         {
             if ((stamina > staminaCost))
             {
@@ -122,7 +122,7 @@ public class PlayerControle : MonoBehaviour
                 staminaBar.fillAmount = stamina / fullStamina;
             }
         }
-        if (Input.GetButtonDown("Jump"))
+        if (Input.GetKeyDown(SettingsMenu.Key("Space", KeyCode.Space)))
         {
             jumpBufferCounter = jumpBufferTime;
         }
@@ -159,7 +159,7 @@ public class PlayerControle : MonoBehaviour
         {
             _rigidBody.velocity -= vecGravity * fallMultiplier * Time.deltaTime;
         }
-        if (Input.GetButtonUp("Jump"))
+        if (Input.GetKeyUp(SettingsMenu.Key("Space", KeyCode.Space)))
         {
             isJumping = false;
             jumpCounter = 0;
@@ -240,7 +240,7 @@ public class PlayerControle : MonoBehaviour
         {
             wallJumpCounter -= Time.deltaTime;
         }
-        if (Input.GetButtonDown("Jump") && wallJumpCounter > 0f)
+        if (Input.GetKeyDown(SettingsMenu.Key("Space", KeyCode.Space)) && wallJumpCounter > 0f)
         {
             isWallJump = true;
             _rigidBody.velocity = new Vector2(wallJumpDirection * wallJumpPower.x, wallJumpPower.y);
@@ -295,7 +295,7 @@ public class PlayerControle : MonoBehaviour
         {
             doubleJump = true;
         }
-        if (Input.GetButtonDown("Jump") && doubleJump && !OnGround() && !IsWall() && wallJumpCounter <= 0f && coyoteTimeCounter < 0f)
+        if (Input.GetKeyDown(SettingsMenu.Key("Space", KeyCode.Space)) && doubleJump && !OnGround() && !IsWall() && wallJumpCounter <= 0f && coyoteTimeCounter < 0f)
         {
             _rigidBody.velocity = new Vector2(_rigidBody.velocity.x, doubleJumpForce);
             doubleJump = false;

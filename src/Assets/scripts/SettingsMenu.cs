@@ -61,6 +61,7 @@ public class SettingsMenu : MonoBehaviour
     }
     public void SaveSettings()
     {
+        PlayerPrefs.Save();
     }
     public void LoadSettings(int currentResolutionIndex)
     {
@@ -94,34 +95,48 @@ public class SettingsMenu : MonoBehaviour
     }
     public void A(string letter)
     {
-
+        SetKey("A", letter);
     }
     public void D(string letter)
     {
-
+        SetKey("D", letter);
     }
     public void Down(string letter)
     {
-
+        SetKey("Down", letter);
     }
     public void Space(string letter)
     {
-
+        SetKey("Space", letter);
     }
     public void Attack(string letter)
     {
-
+        SetKey("Attack", letter);
     }
     public void Desh(string letter)
     {
-
+        SetKey("Desh", letter);
     }
     public void Heal(string letter)
     {
-
+        SetKey("Heal", letter);
     }
     public void F(string letter)
     {
-
+        SetKey("F", letter);
+    }
+    private void SetKey(string action, string letter)      //клавиша действия по её имени, не клавиша - без изменений
+    {
+        foreach (KeyCode key in System.Enum.GetValues(typeof(KeyCode)))
+        {
+            if (string.Equals(key.ToString(), letter, System.StringComparison.OrdinalIgnoreCase))
+            {
+                PlayerPrefs.SetInt(action, (int)key);
+            }
+        }
+    }
+    public static KeyCode Key(string action, KeyCode defaultKey)      //выбранная клавиша действия или по умолчанию
+    {
+        return PlayerPrefs.HasKey(action) ? (KeyCode)PlayerPrefs.GetInt(action) : defaultKey;
     }
 }
