@@ -8,7 +8,6 @@ public class FightingTests : Game
     public FightingTests() => Play("call menu.Scenes 1");
 
     static Health Player => Get<Health>("Player");
-    static void PutPlayerAt(float x, float y) => Find("Player").transform.position = new Vector3(x, y, 0);
 
     [Fact]
     public void Q_or_the_mouse_hits_an_enemy_in_range_and_quick_hits_run_a_combo()

@@ -20,4 +20,5 @@ public abstract class Game
     protected static GameObject Find(string name) => Engine.Objects.FirstOrDefault(o => o.name == name);
     protected static T Get<T>(string name) => Find(name).GetComponent<T>();
     protected static Vector3 At(string name) => Find(name).transform.position;
+    protected static void PutPlayerAt(float x, float y) => Find("Player").transform.position = new Vector3(x, y, 0);
 }

@@ -8,7 +8,6 @@ using Xunit;
 public class MenuTests : Game
 {
     static int Scene => SceneManager.GetActiveScene().buildIndex;
-    static void PutPlayerAt(float x, float y) => Find("Player").transform.position = new Vector3(x, y, 0);
 
     [Fact]
     public void The_main_menu_opens_settings_reloads_plays_and_quits()
