@@ -130,7 +130,8 @@ public static class Program
         platform.AddComponent<CompositeCollider2D>().size = new Vector2(3, 0.5f);
         Box("DeathFloor", 21, -6, 4, 1, "DeathFloor", 0);
         Box("SceneChanger", 28, 1, 1, 2, "SceneChanger", 0);
-        Add<CameraMovement>(Box("Camera", 0, 1, 0, 0, "MainCamera", 0));
+        var camera = Add<CameraMovement>(Box("Camera", 0, 1, 0, 0, "MainCamera", 0));
+        camera.transform.position = new Vector3(0, 1, -10);
 
         var player = Box("Player", 0, 0.5f, 0.8f, 1, "Player", PlayerLayer);
         var attackPos = Child(player, "attackPos", 0.8f, 0);

@@ -99,6 +99,7 @@ public class FightingTests : Game
         Assert.Equal(90, Player.health);
         Play("- 40");
         Assert.True(Vector2.Distance(At("FlyingEnemy"), At("Player")) > 1.5f);
+        Assert.True(Vector2.Distance(At("FlyingEnemy"), new Vector2(9, 3)) <= 0.5f);
         Play("- 200");
         Assert.Equal(80, Player.health);
     }

@@ -105,5 +105,6 @@ public class PlayerTests : Game
         Play("D 20");
         Assert.Equal(At("Player").x, At("Camera").x);
         Assert.Equal(1, At("Camera").y);
+        Assert.Equal(-10, At("Camera").z);
     }
 }

@@ -32,7 +32,7 @@ public class FlyingEnemy : MonoBehaviour
         }
         else if (Vector2.Distance(transform.position, startPosition) > 0.5f)
         {     // если между позиций объекта и нахождением 1-ой позиции > 0.5f   возвращается назад
-            transform.position = Vector2.MoveTowards(transform.position, startPosition * (1 + timeBtwAttack), speed * Time.deltaTime);
+            transform.position = Vector2.MoveTowards(transform.position, startPosition, speed * Time.deltaTime);
         }
         if (Vector2.Distance(transform.position, target.position) <= 0)
         {

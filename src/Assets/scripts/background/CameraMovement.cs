@@ -11,7 +11,7 @@ public class CameraMovement : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        Vector2 d = transform.position;
+        Vector3 d = transform.position;
         d.x = player.position.x;
         transform.position = d;
     }
