@@ -17,7 +17,7 @@ public class Health : MonoBehaviour
     private bool IsDashInvincible;
     private bool isDamageInvulnerable;
     private Rigidbody2D _rigidBody;
-    private bool isCanDash;
+    private bool isDashing;
 
     [SerializeField] private GameObject deathScreen;
     [SerializeField] private int invince;
@@ -44,7 +44,7 @@ public class Health : MonoBehaviour
                 health = MaxHealth;
             }
         }
-        isCanDash = GetComponent<PlayerControle>().isDashing;
+        isDashing = GetComponent<PlayerControle>().isDashing;
         DashInvincibility();
     }
     public void TakeDamage(float damage)        //какой урон получится перс
@@ -70,7 +70,7 @@ public class Health : MonoBehaviour
     }
     void DashInvincibility()
     {
-        if (isCanDash)
+        if (isDashing)
         {
             IsDashInvincible = true;
         }
