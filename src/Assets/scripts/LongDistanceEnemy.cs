@@ -74,13 +74,13 @@ public class LongDistanceEnemy : MonoBehaviour
 	private void Flip()            //разворот дистан врага
     {
 		Vector3 scaler = transform.localScale;    
-		if (target.transform.position.x > transform.position.x)
+		if (target.position.x > transform.position.x)
         {
 			scaler.x = Mathf.Abs(scaler.x) * -1;
 		}
 		else
         {
-			scaler.x = (Mathf.Abs(scaler.x));       
+			scaler.x = Mathf.Abs(scaler.x);       
         }
         transform.localScale = scaler;     
     }

@@ -107,7 +107,7 @@ public class PlayerControle : MonoBehaviour
         #region JumpInput
         if (Input.GetKeyDown(SettingsMenu.Key("Desh", KeyCode.LeftShift)) && canDash)
         {
-            if ((stamina > staminaCost))
+            if (stamina > staminaCost)
             {
                 StartCoroutine(Dash());
                 stamina -= staminaCost;
