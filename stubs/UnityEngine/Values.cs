@@ -61,7 +61,7 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public const float PI = MathF.PI;
+        public const float Rad2Deg = 180 / MathF.PI;
         public static float Abs(float f) => MathF.Abs(f);
         public static float Clamp(float value, float min, float max) => MathF.Min(MathF.Max(value, min), max);
         public static float Atan2(float y, float x) => MathF.Atan2(y, x);

@@ -16,7 +16,7 @@ public class Projectile : MonoBehaviour
 		player = GameObject.FindGameObjectWithTag("Player").transform ;      //траектория след = траектория перса в момент выстрела в перс
 		Vector3 distance = player.position - transform.position;      //разность между позиции перса и расстояния выстрела
 		_rigidbody.velocity = new Vector2(distance.x, distance.y).normalized * speed;       //направляет к перс с опред скоростью
-		float angle = Mathf.Atan2(-distance.y, -distance.x) * 180 / Mathf.PI;       //знчение угла между 
+		float angle = Mathf.Atan2(-distance.y, -distance.x) * Mathf.Rad2Deg;       //знчение угла между 
 
 		transform.rotation = Quaternion.Euler(0, 0, angle);     //направление полета снаряда
 	}
