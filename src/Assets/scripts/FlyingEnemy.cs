@@ -63,10 +63,10 @@ public class FlyingEnemy : MonoBehaviour
     }
     private void Attack()
     {
-        Collider2D[] enemy = Physics2D.OverlapCircleAll(transform.position, attackRange, layer);
-        foreach (Collider2D enemyGameobject in enemy)
+        Collider2D[] enemies = Physics2D.OverlapCircleAll(transform.position, attackRange, layer);
+        foreach (Collider2D enemyCollider in enemies)
         {      //масив из колайдеров     забираем компонент healt 
-            enemyGameobject.GetComponent<Health>().TakeDamage(damage);    //наноситим урон объекту,который получил компонент
+            enemyCollider.GetComponent<Health>().TakeDamage(damage);    //наноситим урон объекту,который получил компонент
         }
         timeBtwAttack = startTimeBtwAttack;
     }

@@ -54,10 +54,10 @@ public class PlayerAttack : MonoBehaviour
 	}
 	private void Attack()
     {
-        Collider2D[] enemy = Physics2D.OverlapCircleAll(attackPos.position, attackRange, this.enemy);
-        foreach(Collider2D enemyGameobject in enemy)
+        Collider2D[] enemies = Physics2D.OverlapCircleAll(attackPos.position, attackRange, enemy);
+        foreach(Collider2D enemyCollider in enemies)
         {      //масив из колайдеров     забираем компонент healt 
-            enemyGameobject.GetComponent<EnemyHealth>().TakeDamage(damage);    //наноситим урон объекту,который получил компонент
+            enemyCollider.GetComponent<EnemyHealth>().TakeDamage(damage);    //наноситим урон объекту,который получил компонент
         }
         timeBtwAttack = startTimeBtwAttack;
     }

@@ -266,10 +266,10 @@ public class PlayerControle : MonoBehaviour
     #region Operations
     public IEnumerator Dash()
     {
-        Collider2D[] enemy = Physics2D.OverlapCircleAll(transform.position, radius, enemyLayer);
-        for (int i = 0; i < enemy.Length; i++)
+        Collider2D[] enemies = Physics2D.OverlapCircleAll(transform.position, radius, enemyLayer);
+        for (int i = 0; i < enemies.Length; i++)
         {
-            enemy[i].GetComponent<Collider2D>().excludeLayers = playerLayer;
+            enemies[i].GetComponent<Collider2D>().excludeLayers = playerLayer;
         }
         anim.SetBool("IsRunning", true);
         canDash = false;
@@ -283,9 +283,9 @@ public class PlayerControle : MonoBehaviour
         _rigidBody.gravityScale = originalGravity;
         
         isDashing = false;
-        for (int i = 0; i < enemy.Length; i++)
+        for (int i = 0; i < enemies.Length; i++)
         {
-            enemy[i].GetComponent<Collider2D>().excludeLayers = 0;
+            enemies[i].GetComponent<Collider2D>().excludeLayers = 0;
         }
     }
 

@@ -11,8 +11,8 @@ public class CameraMovement : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        Vector3 d = transform.position;
-        d.x = player.position.x;
-        transform.position = d;
+        Vector3 position = transform.position;
+        position.x = player.position.x;
+        transform.position = position;
     }
 }
